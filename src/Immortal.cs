@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.Audio;
+
+public class Immortal : MonoBehaviour {
+
+    [SerializeField]
+    private AudioMixer _audioMixed;
+    float unmute = 0f;
+    float mute = -80f;
+
+	string sound = "isSound";
+
+	void OnEnable () { 		
+		_audioMixed.SetFloat(sound,0);
+        instance = this;
+        DontDestroyOnLoad(this.gameObject);
+    }
+
+    public static Immortal instance = null;
+
+    public void MuteSound()
+    {
+        _audioMixed.SetFloat(sound, mute);
+
+    }
+
+    public void UnmuteSound()
+    {
+        _audioMixed.SetFloat(sound, unmute);
+    }
+
+}
