@@ -309,6 +309,11 @@ public class IAPManager : MonoBehaviour, IStoreListener
             Debug.Log(string.Format("Success Purchase: Product: '{0}'", args.purchasedProduct.definition.id));
             addCoinGem("com.kitchen.cookinggame.megachefpack");
         }
+        else if (String.Equals(args.purchasedProduct.definition.id, "com.kitchen.cookinggame.beginnerpack", StringComparison.Ordinal))
+        {
+            Debug.Log(string.Format("Success Purchase: Product: '{0}'", args.purchasedProduct.definition.id));
+            addCoinGem("btnBuyStarterPack");
+        }
 		else
 		{
 			Debug.Log ("Error no product !");

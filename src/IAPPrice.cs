@@ -189,6 +189,12 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
                 GameConstan.AddGem(1000);
                 SoundManager.instance.Sound_BuyIAP();
                 break;
+            case "com.kitchen.cookinggame.beginnerpack":
+                GameConstan.AddCoin(4000);
+                GameConstan.AddGem(25);
+                PlayerPrefs.SetInt("is_buy_starter_pack", 1);
+                SoundManager.instance.Sound_BuyIAP();
+                break;
         }
 
         PlayerPrefs.SetInt("buyAnyThing", 1);
@@ -390,6 +396,11 @@ public class IAPManagerGem : MonoBehaviour, IStoreListener
             Debug.Log(string.Format("Success Purchase: Product: '{0}'", args.purchasedProduct.definition.id));
             addCoinGem("com.kitchen.cookinggame.megachefpack");
 
+        }
+        else if (String.Equals(args.purchasedProduct.definition.id, "com.kitchen.cookinggame.beginnerpack", StringComparison.Ordinal))
+        {
+            Debug.Log(string.Format("Success Purchase: Product: '{0}'", args.purchasedProduct.definition.id));
+            addCoinGem("com.kitchen.cookinggame.beginnerpack");
         }
         else
         {

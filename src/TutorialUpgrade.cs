@@ -1,0 +1,4 @@
+public class TutorialUpgrade
+{
+    public static bool isTutorial = false;
+}
