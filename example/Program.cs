@@ -127,23 +127,25 @@ public static class Program
     public static IAPManager BuildCoinShop()
     {
         var shop = Made<IAPManager>("CoinShop");
-        shop.arrayCurrencyText = Labels(shop.transform, coinButtons, " currency");
-        shop.arrayPriceText = Labels(shop.transform, coinButtons, " price");
-        foreach (var name in coinButtons) Button(shop.transform, name, () => shop.buyIAPs(name));
-        Button(shop.transform, "btnBuyStarterPack", () => shop.buyIAPs("btnBuyStarterPack"));
-        Button(shop.transform, "Restore", shop.RestorePurchases);
+        (shop.arrayCurrencyText, shop.arrayPriceText) = ShopPanel(shop.transform, coinButtons, shop.buyIAPs, shop.RestorePurchases);
         return shop;
     }
 
     public static IAPManagerGem BuildGemShop()
     {
         var shop = Made<IAPManagerGem>("GemShop");
-        shop.arrayCurrencyText = Labels(shop.transform, gemButtons, " currency");
-        shop.arrayPriceText = Labels(shop.transform, gemButtons, " price");
-        foreach (var name in gemButtons) Button(shop.transform, name, () => shop.buyIAPs(name));
-        Button(shop.transform, "btnBuyStarterPack", () => shop.buyIAPs("btnBuyStarterPack"));
-        Button(shop.transform, "Restore", shop.RestorePurchases);
+        (shop.arrayCurrencyText, shop.arrayPriceText) = ShopPanel(shop.transform, gemButtons, shop.buyIAPs, shop.RestorePurchases);
         return shop;
+    }
+
+    // A shop's six currency and price Texts, its product buttons, the starter pack's and Restore.
+    static (Text[], Text[]) ShopPanel(Transform shop, string[] products, Action<string> buy, Action restore)
+    {
+        var texts = (Labels(shop, products, " currency"), Labels(shop, products, " price"));
+        foreach (var name in products) Button(shop, name, () => buy(name));
+        Button(shop, "btnBuyStarterPack", () => buy("btnBuyStarterPack"));
+        Button(shop, "Restore", restore);
+        return texts;
     }
 
     public static IAPManagerStarterPack BuildStarterPack()
@@ -215,8 +217,8 @@ public static class Program
                         if (!panels[argument]) Console.WriteLine("  " + argument + " is gone");
                         else (open = panels[argument].gameObject).SetActive(true);
                         break;
-                    case "close" when open:
-                        open.SetActive(false);
+                    case "close":
+                        if (open) open.SetActive(false);
                         break;
                     case "click":
                         if (!Click(open, argument)) Console.WriteLine("Unknown button: " + argument);

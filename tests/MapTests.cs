@@ -112,9 +112,11 @@ public class MapTests : SceneTest
     }
 
     [Fact]
-    public void CloseHidesThePanelAndContinueGoesBackToTheMap()
+    public void FacebookClicksCloseHidesThePanelAndContinueGoesBackToTheMap()
     {
         var screen = ShowLevel(2);
+        Click(screen, "Facebook");
+        Assert.Equal("click", SoundManager.instance.audioSource.clip.name);
 
         Click(screen, "Close");
         Assert.False(screen._FBFunctions.activeSelf || screen.blue.enabled || screen.gameObject.activeSelf);
@@ -123,7 +125,6 @@ public class MapTests : SceneTest
 
         screen.afterLoading();
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
-        Assert.Equal("click", SoundManager.instance.audioSource.clip.name);
     }
 
     [Fact]
