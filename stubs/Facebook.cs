@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { POST }
 
     public interface IGraphResult { }
 
