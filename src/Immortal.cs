@@ -11,6 +11,11 @@ public class Immortal : MonoBehaviour {
 	string sound = "isSound";
 
 	void OnEnable () { 		
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
 		_audioMixed.SetFloat(sound,0);
         instance = this;
         DontDestroyOnLoad(this.gameObject);

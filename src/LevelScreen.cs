@@ -56,7 +56,7 @@ public class LevelScreen : MonoBehaviour {
         }
         else
         {
-            lockUpgrade.SetActive(false);
+            lockUpgrade.SetActive(true);
             buttonUpgrade.SetActive(false);
         }
 

@@ -136,6 +136,12 @@ public class MapTests : SceneTest
         mixer.GetFloat("isSound", out volume);
         Assert.Equal(-80, volume);
 
+        // Back on the map, its scene is loaded again: the one Immortal stays, and so does the mute.
+        var immortal = Immortal.instance;
+        Program.BuildAlways(mixer);
+        mixer.GetFloat("isSound", out volume);
+        Assert.Equal((immortal, -80f), (Immortal.instance, volume));
+
         Immortal.instance.UnmuteSound();
         mixer.GetFloat("isSound", out volume);
         Assert.Equal(0, volume);

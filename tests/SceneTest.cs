@@ -25,6 +25,7 @@ public abstract class SceneTest : IDisposable
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         GameSetting.Num_Levels = 1;
         LevelScreen.numberStar = 0;
+        Immortal.instance = null;
         Console.SetOut(log);
         Program.BuildAlways(mixer);
     }
