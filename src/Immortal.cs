@@ -16,7 +16,7 @@ public class Immortal : MonoBehaviour {
             Destroy(gameObject);
             return;
         }
-		_audioMixed.SetFloat(sound,0);
+		_audioMixed.SetFloat(sound, unmute);
         instance = this;
         DontDestroyOnLoad(this.gameObject);
     }
